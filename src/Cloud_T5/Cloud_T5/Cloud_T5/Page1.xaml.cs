@@ -1,0 +1,38 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using Newtonsoft.Json;
+
+namespace Cloud_T5
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class Page1 : ContentPage
+    {
+        public Page1()
+        {
+            InitializeComponent();
+            var request = (HttpWebRequest)WebRequest.Create("https://sensorfeed.example/App/Today_Demo1.php");
+
+            var response = (HttpWebResponse)request.GetResponse();
+
+            if (response.StatusCode == HttpStatusCode.OK && response.ContentLength > 0)
+            {
+               var MYJData =  JsonConvert.DeserializeObject<IEnumerable<User>>(new StreamReader(response.GetResponseStream()).ReadToEnd());
+                Mylst.ItemsSource = MYJData;
+            }
+        }
+        //The Class User is the Class with variables you can store date and time on. I set up some strings which
+        //I can manipulate with on XAML-Side
+        public class User
+        {
+           
+                public DateTime Date_Time { get; set; }
+                public string Temperature { get; set; }
+                public string Humidity { get; set; }
+            
+        }
+    }
+}
