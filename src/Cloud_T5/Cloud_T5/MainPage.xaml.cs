@@ -51,7 +51,7 @@ namespace Cloud_T5
                 ShowTime.Text = string.Format("Data will update after: {0}", 30-C1);
                 if (C1 == 30)
                 {
-                    var request = (HttpWebRequest)WebRequest.Create("https://automation.example/App/Status_View_Demo1.php");
+                    var request = (HttpWebRequest)WebRequest.Create((Environment.GetEnvironmentVariable("CLOUD_T5_SERVER") ?? "https://automation.example") + "/App/Status_View_Demo1.php");
 
                     var response = (HttpWebResponse)request.GetResponse();
 
@@ -69,7 +69,7 @@ namespace Cloud_T5
                         ShowDetails.Text = string.Format("Temperature: {0} \nHumidity: {1}", receive, recived);
                     }
                 }
-                if(C1 > 30)
+                if(C1 >= 30)
                 {
                     C1 = 0;
                 }

@@ -14,7 +14,7 @@ namespace Cloud_T5
         public Page1()
         {
             InitializeComponent();
-            var request = (HttpWebRequest)WebRequest.Create("https://sensorfeed.example/App/Today_Demo1.php");
+            var request = (HttpWebRequest)WebRequest.Create((Environment.GetEnvironmentVariable("CLOUD_T5_SERVER") ?? "https://sensorfeed.example") + "/App/Today_Demo1.php");
 
             var response = (HttpWebResponse)request.GetResponse();
 
