@@ -1,4 +1,4 @@
-// Stand-in for the two web servers that Cloud_T5 reads: serves the readings of a CSV file as their two pages.
+// Stand-in for the two web servers that Cloud_T5 reads: serves the readings of a CSV file.
 using System;
 using System.IO;
 using System.Linq;
@@ -16,12 +16,9 @@ public static class SensorServer
         {
             var context = listener.GetContext();
             var readings = File.ReadAllLines(args[1]).Select(line => line.Split(',')).OrderByDescending(reading => reading[0]);
-            var path = context.Request.Url.AbsolutePath;
-            object answer = path == "/App/Today_Demo1.php"
-                ? readings.Where(reading => reading[0].StartsWith(DateTime.Now.ToString("yyyy-MM-dd"))).Select(reading => new { Date_Time = reading[0], Temperature = reading[1], Humidity = reading[2] })
-                : path == "/App/Status_View_Demo1.php" ? readings.Take(1).Select(reading => new { Date_Time = reading[0], temp = reading[1], hum = reading[2] }) : null;
-            var body = answer == null ? new byte[0] : JsonSerializer.SerializeToUtf8Bytes(answer);
-            context.Response.StatusCode = answer == null ? 404 : 200;
+            var body = context.Request.Url.AbsolutePath == "/App/Today_Demo1.php"
+                ? JsonSerializer.SerializeToUtf8Bytes(readings.Where(reading => reading[0].StartsWith(DateTime.Now.ToString("yyyy-MM-dd"))).Select(reading => new { Date_Time = reading[0], Temperature = reading[1], Humidity = reading[2] }))
+                : JsonSerializer.SerializeToUtf8Bytes(readings.Take(1).Select(reading => new { Date_Time = reading[0], temp = reading[1], hum = reading[2] }));
             context.Response.ContentLength64 = body.Length;
             context.Response.OutputStream.Write(body, 0, body.Length);
             context.Response.Close();
