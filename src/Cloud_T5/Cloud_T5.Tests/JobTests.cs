@@ -1,0 +1,46 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net.Sockets;
+using System.Threading;
+using Cloud_T5;
+using Xamarin.Forms;
+using Xunit;
+
+public class JobTests
+{
+    static readonly string Today = DateTime.Now.ToString("yyyy-MM-dd");
+
+    static JobTests()
+    {
+        var csv = Path.GetTempFileName();
+        File.WriteAllLines(csv, new[] { Today + " 08:00:00,20.5,40", Today + " 09:30:00,21.5,45", DateTime.Now.AddDays(-1).ToString("yyyy-MM-dd") + " 23:59:00,19,50" });
+        new Thread(() => SensorServer.Main(new[] { "http://localhost:8931/", csv })) { IsBackground = true }.Start();
+        Environment.SetEnvironmentVariable("CLOUD_T5_SERVER", "http://localhost:8931");
+        SpinWait.SpinUntil(() => { try { new TcpClient("localhost", 8931).Dispose(); return true; } catch (SocketException) { return false; } }, 10000);
+    }
+
+    static StackLayout Content(Page page) => (StackLayout)((ContentPage)page).Content;
+
+    [Fact]
+    public void StatusCountsDownThenShowsTheNewestReading()
+    {
+        var labels = Content(((NavigationPage)new App().MainPage).CurrentPage).Children.OfType<Label>().ToArray();
+        Assert.True(SpinWait.SpinUntil(() => labels[0].Text == "Data will update after: 28", 3000));
+        Assert.True(SpinWait.SpinUntil(() => labels[1].Text == "Temperature: 21.5 \nHumidity: 45", 40000));
+        Assert.True(SpinWait.SpinUntil(() => labels[0].Text != "Data will update after: 0", 2000));
+        Assert.Equal("Data will update after: 29", labels[0].Text);
+    }
+
+    [Fact]
+    public void TodayListsTodaysReadingsNewestFirst()
+    {
+        var navigation = (NavigationPage)new App().MainPage;
+        Content(navigation.CurrentPage).Children.OfType<Button>().Single().SendClicked();
+        var list = (ListView)Content(Assert.IsType<Page1>(navigation.CurrentPage)).Children.Single();
+        var rows = list.Cells.Select(cell => string.Join("|", ((StackLayout)cell.View).Children.Cast<Label>().Select(label => label.Text)));
+        Assert.Equal(new[] { Row("09:30:00", "21.5", "45"), Row("08:00:00", "20.5", "40") }, rows);
+    }
+
+    static string Row(string time, string temperature, string humidity) => $" Date|{DateTime.Parse(Today + " " + time)}| Temperature|{temperature}| Humidity|{humidity}";
+}
