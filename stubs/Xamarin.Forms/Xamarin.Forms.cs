@@ -53,6 +53,7 @@ namespace Xamarin.Forms
         void Fill(object target, XElement element, object item)
         {
             var type = target.GetType();
+            var children = type.GetProperty("Children")?.GetValue(target) as IList;
             foreach (var attribute in element.Attributes().Where(a => !a.IsNamespaceDeclaration))
             {
                 var text = attribute.Value;
@@ -70,7 +71,6 @@ namespace Xamarin.Forms
             foreach (var child in element.Elements())
             {
                 var parts = child.Name.LocalName.Split('.');
-                var children = type.GetProperty("Children")?.GetValue(target) as IList;
                 if (parts.Length == 2)
                 {
                     type.GetProperty(parts[1]).SetValue(target, Build(child.Elements().First(), item));
