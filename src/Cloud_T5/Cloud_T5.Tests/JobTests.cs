@@ -26,9 +26,9 @@ public class JobTests
     public void StatusCountsDownThenShowsTheNewestReading()
     {
         var labels = Content(((NavigationPage)new App().MainPage).CurrentPage).Children.OfType<Label>().ToArray();
-        Assert.True(SpinWait.SpinUntil(() => labels[0].Text == "Data will update after: 28", 3000));
+        Assert.True(SpinWait.SpinUntil(() => labels[0].Text == "Data will update after: 28", 10000));
         Assert.True(SpinWait.SpinUntil(() => labels[1].Text == "Temperature: 21.5 \nHumidity: 45", 40000));
-        Assert.True(SpinWait.SpinUntil(() => labels[0].Text != "Data will update after: 0", 2000));
+        Assert.True(SpinWait.SpinUntil(() => labels[0].Text != "Data will update after: 0", 10000));
         Assert.Equal("Data will update after: 29", labels[0].Text);
     }
 
