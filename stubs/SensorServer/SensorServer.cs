@@ -16,9 +16,10 @@ public static class SensorServer
         {
             var context = listener.GetContext();
             var readings = File.ReadAllLines(args[1]).Select(line => line.Split(',')).OrderByDescending(reading => reading[0]);
-            var body = context.Request.Url.AbsolutePath == "/App/Today_Demo1.php"
-                ? JsonSerializer.SerializeToUtf8Bytes(readings.Where(reading => reading[0].StartsWith(DateTime.Now.ToString("yyyy-MM-dd"))).Select(reading => new { Date_Time = reading[0], Temperature = reading[1], Humidity = reading[2] }))
-                : JsonSerializer.SerializeToUtf8Bytes(readings.Take(1).Select(reading => new { Date_Time = reading[0], temp = reading[1], hum = reading[2] }));
+            var today = DateTime.Now.ToString("yyyy-MM-dd");
+            var body = JsonSerializer.SerializeToUtf8Bytes(context.Request.Url.AbsolutePath == "/App/Today_Demo1.php"
+                ? readings.Where(reading => reading[0].StartsWith(today)).Select(reading => new { Date_Time = reading[0], Temperature = reading[1], Humidity = reading[2] })
+                : (object)readings.Take(1).Select(reading => new { Date_Time = reading[0], temp = reading[1], hum = reading[2] }));
             context.Response.ContentLength64 = body.Length;
             context.Response.OutputStream.Write(body, 0, body.Length);
             context.Response.Close();
