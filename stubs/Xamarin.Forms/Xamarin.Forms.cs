@@ -25,18 +25,14 @@ namespace Xamarin.Forms
 
     public struct Thickness
     {
-        public double Uniform;
-        public Thickness(double uniformSize) { Uniform = uniformSize; }
+        public Thickness(double uniformSize) { }
     }
 
     public class Element
     {
         protected void InitializeComponent()
         {
-            using (var stream = GetType().Assembly.GetManifestResourceStream(GetType().Name + ".xaml"))
-            {
-                Fill(this, XElement.Load(stream), null);
-            }
+            Fill(this, XElement.Load(GetType().Assembly.GetManifestResourceStream(GetType().Name + ".xaml")), null);
         }
 
         object Build(XElement element, object item)
@@ -175,5 +171,7 @@ namespace Xamarin.Forms
         {
             Task.Run(async () => { do await Task.Delay(interval); while (callback()); });
         }
+
+        public static void BeginInvokeOnMainThread(Action action) => action();
     }
 }

@@ -5,6 +5,7 @@ using System.Linq;
 using Newtonsoft.Json;
 using System.Net;
 using System.IO;
+using System.Threading.Tasks;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -53,21 +54,24 @@ namespace Cloud_T5
                 {
                     var request = (HttpWebRequest)WebRequest.Create((Environment.GetEnvironmentVariable("CLOUD_T5_SERVER") ?? "https://automation.example") + "/App/Status_View_Demo1.php");
 
-                    var response = (HttpWebResponse)request.GetResponse();
-
-                    if (response.StatusCode == HttpStatusCode.OK && response.ContentLength > 0)
+                    Task.Run(() =>
                     {
-                        var reader = new StreamReader(response.GetResponseStream());
+                        var response = (HttpWebResponse)request.GetResponse();
 
-                        var rawResponse = reader.ReadToEnd();
+                        if (response.StatusCode == HttpStatusCode.OK && response.ContentLength > 0)
+                        {
+                            var reader = new StreamReader(response.GetResponseStream());
 
-                        var result = JsonConvert.DeserializeObject<IEnumerable<User2>>(rawResponse);
+                            var rawResponse = reader.ReadToEnd();
 
-                        string receive = result.ElementAt(0).temp.ToString();
-                        string recived = result.ElementAt(0).hum.ToString();
+                            var result = JsonConvert.DeserializeObject<IEnumerable<User2>>(rawResponse);
 
-                        ShowDetails.Text = string.Format("Temperature: {0} \nHumidity: {1}", receive, recived);
-                    }
+                            string receive = result.ElementAt(0).temp.ToString();
+                            string recived = result.ElementAt(0).hum.ToString();
+
+                            Device.BeginInvokeOnMainThread(() => ShowDetails.Text = string.Format("Temperature: {0} \nHumidity: {1}", receive, recived));
+                        }
+                    });
                 }
                 if(C1 >= 30)
                 {

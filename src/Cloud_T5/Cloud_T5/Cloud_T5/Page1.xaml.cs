@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Net;
+using System.Threading.Tasks;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Newtonsoft.Json;
@@ -16,13 +17,16 @@ namespace Cloud_T5
             InitializeComponent();
             var request = (HttpWebRequest)WebRequest.Create((Environment.GetEnvironmentVariable("CLOUD_T5_SERVER") ?? "https://sensorfeed.example") + "/App/Today_Demo1.php");
 
-            var response = (HttpWebResponse)request.GetResponse();
-
-            if (response.StatusCode == HttpStatusCode.OK && response.ContentLength > 0)
+            Task.Run(() =>
             {
-               var MYJData =  JsonConvert.DeserializeObject<IEnumerable<User>>(new StreamReader(response.GetResponseStream()).ReadToEnd());
-                Mylst.ItemsSource = MYJData;
-            }
+                var response = (HttpWebResponse)request.GetResponse();
+
+                if (response.StatusCode == HttpStatusCode.OK && response.ContentLength > 0)
+                {
+                   var MYJData =  JsonConvert.DeserializeObject<IEnumerable<User>>(new StreamReader(response.GetResponseStream()).ReadToEnd());
+                    Device.BeginInvokeOnMainThread(() => Mylst.ItemsSource = MYJData);
+                }
+            });
         }
         //The Class User is the Class with variables you can store date and time on. I set up some strings which
         //I can manipulate with on XAML-Side
