@@ -52,7 +52,7 @@ namespace Cloud_T5
                 ShowTime.Text = string.Format("Data will update after: {0}", 30-C1);
                 if (C1 == 30)
                 {
-                    var request = (HttpWebRequest)WebRequest.Create((Environment.GetEnvironmentVariable("CLOUD_T5_SERVER") ?? "https://automation.example") + "/App/Status_View_Demo1.php");
+                    var request = WebRequest.Create((Environment.GetEnvironmentVariable("CLOUD_T5_SERVER") ?? "https://automation.example") + "/App/Status_View_Demo1.php");
 
                     Task.Run(() =>
                     {

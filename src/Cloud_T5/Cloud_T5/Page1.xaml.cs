@@ -15,7 +15,7 @@ namespace Cloud_T5
         public Page1()
         {
             InitializeComponent();
-            var request = (HttpWebRequest)WebRequest.Create((Environment.GetEnvironmentVariable("CLOUD_T5_SERVER") ?? "https://sensorfeed.example") + "/App/Today_Demo1.php");
+            var request = WebRequest.Create((Environment.GetEnvironmentVariable("CLOUD_T5_SERVER") ?? "https://sensorfeed.example") + "/App/Today_Demo1.php");
 
             Task.Run(() =>
             {
