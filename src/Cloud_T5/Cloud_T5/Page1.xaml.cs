@@ -23,8 +23,8 @@ namespace Cloud_T5
 
                 if (response.StatusCode == HttpStatusCode.OK && response.ContentLength > 0)
                 {
-                   var MYJData =  JsonConvert.DeserializeObject<IEnumerable<User>>(new StreamReader(response.GetResponseStream()).ReadToEnd());
-                    Device.BeginInvokeOnMainThread(() => Mylst.ItemsSource = MYJData);
+                   var readings =  JsonConvert.DeserializeObject<IEnumerable<User>>(new StreamReader(response.GetResponseStream()).ReadToEnd());
+                    Device.BeginInvokeOnMainThread(() => Mylst.ItemsSource = readings);
                 }
             });
         }
