@@ -16,7 +16,7 @@ namespace Cloud_T5
 	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class MainPage : ContentPage
 	{
-        int C1;
+        int seconds;
 		public MainPage()
 		{
 
@@ -48,9 +48,9 @@ namespace Cloud_T5
 
             Device.StartTimer(TimeSpan.FromSeconds(1), () =>
             {
-                C1 += 1;
-                ShowTime.Text = string.Format("Data will update after: {0}", 30-C1);
-                if (C1 == 30)
+                seconds += 1;
+                ShowTime.Text = string.Format("Data will update after: {0}", 30-seconds);
+                if (seconds == 30)
                 {
                     var request = WebRequest.Create((Environment.GetEnvironmentVariable("CLOUD_T5_SERVER") ?? "https://automation.example") + "/App/Status_View_Demo1.php");
 
@@ -66,16 +66,16 @@ namespace Cloud_T5
 
                             var result = JsonConvert.DeserializeObject<IEnumerable<User2>>(rawResponse);
 
-                            string receive = result.ElementAt(0).temp.ToString();
-                            string recived = result.ElementAt(0).hum.ToString();
+                            string temperature = result.ElementAt(0).temp.ToString();
+                            string humidity = result.ElementAt(0).hum.ToString();
 
-                            Device.BeginInvokeOnMainThread(() => ShowDetails.Text = string.Format("Temperature: {0} \nHumidity: {1}", receive, recived));
+                            Device.BeginInvokeOnMainThread(() => ShowDetails.Text = string.Format("Temperature: {0} \nHumidity: {1}", temperature, humidity));
                         }
                     });
                 }
-                if(C1 >= 30)
+                if(seconds >= 30)
                 {
-                    C1 = 0;
+                    seconds = 0;
                 }
                 // runs every second
                 return true; // return false to stop the timer
